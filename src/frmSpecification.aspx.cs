@@ -160,9 +160,8 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             }
             clsFunction Obj_fun = new clsFunction();
             DateTime strDate = System.DateTime.Now;
-            // The audit time is sent as text in a 12-hour format without AM/PM, for example 2:30
-            // PM becomes "hh:mm" = "02:30".
-            string dt = strDate.ToString("MM/dd/yy hh:mm");
+            // The audit time is sent as text with a 24-hour clock, for example 2:30 PM is "14:30".
+            string dt = strDate.ToString("MM/dd/yy HH:mm");
             Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Add_New_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Add_Specification_Entry), "Received");
             BindSpecList("", sortOrder);
             strmsg = "New Record Saved Successfully. ";
@@ -224,7 +223,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             }
             clsFunction Obj_fun = new clsFunction();
             DateTime strDate = System.DateTime.Now;
-            string dt = strDate.ToString("MM/dd/yy hh:mm");
+            string dt = strDate.ToString("MM/dd/yy HH:mm");
             Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Edit_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Edit_Specification), "Received");
             BindSpecList("", sortOrder);
             ViewState["SpecID"] = "";
@@ -285,7 +284,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
                         }
                         clsFunction Obj_fun = new clsFunction();
                         DateTime strDate = System.DateTime.Now;
-                        string dt = strDate.ToString("MM/dd/yy hh:mm");
+                        string dt = strDate.ToString("MM/dd/yy HH:mm");
                         Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Delete_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Delete_Specification), "Received");
                     }
                     else
