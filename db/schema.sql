@@ -28,11 +28,13 @@ BEGIN
         SELECT s.SpecID, s.SpecNm, s.SpecDescription FROM tbSpecification s;
     ELSEIF flag = 7 THEN
         SELECT s.SpecID, s.SpecNm, s.SpecDescription FROM tbSpecification s WHERE s.SpecID = SpecID;
-    ELSEIF EXISTS (SELECT 1 FROM tbSpecification s WHERE flag IN (1, 5) AND s.SpecNm = SpecNm AND (flag = 1 OR s.SpecID <> SpecID)) THEN
+    ELSEIF flag = 1 AND EXISTS (SELECT 1 FROM tbSpecification s WHERE s.SpecNm = SpecNm) THEN
         SET ResultId = 2;
     ELSEIF flag = 1 THEN
         INSERT INTO tbSpecification (SpecNm, SpecDescription) VALUES (SpecNm, SpecDescription);
         SET ResultId = 1, OutParaID = LAST_INSERT_ID();
+    ELSEIF flag = 5 AND EXISTS (SELECT 1 FROM tbSpecification s WHERE s.SpecNm = SpecNm AND s.SpecID <> SpecID) THEN
+        SET ResultId = 2;
     ELSEIF flag = 5 THEN
         UPDATE tbSpecification s SET s.SpecNm = SpecNm, s.SpecDescription = SpecDescription WHERE s.SpecID = SpecID;
         SET ResultId = 1, OutParaID = SpecID;
