@@ -45,14 +45,17 @@ class Site
 
     public string CheckBoxOf(string name) => LinkOf(name).Replace("lnkName", "Chk");
 
-    public static string Sql(string sql)
+    // Runs a program to its end and gives back what it printed.
+    public static string Run(string program, params string[] arguments)
     {
-        var start = new ProcessStartInfo("mysql", new[] { "-N", "-B", "specdb", "-e", sql }) { RedirectStandardOutput = true };
+        var start = new ProcessStartInfo(program, arguments) { RedirectStandardOutput = true };
         using var process = Process.Start(start);
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
         return output.Trim();
     }
+
+    public static string Sql(string sql) => Run("mysql", "-N", "-B", "specdb", "-e", sql);
 
     public static void Reset(params string[] names)
     {

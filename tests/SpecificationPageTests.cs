@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -119,12 +118,8 @@ header.click(); seen.push(rows[0].checked && rows[1].checked);
 header.click(); seen.push(rows[0].checked || rows[1].checked);
 document.title = seen.join();
 </script></body>"));
-        var start = new ProcessStartInfo("chromium", new[] { "--headless", "--no-sandbox", "--disable-gpu", "--no-first-run", "--disable-background-networking",
-            "--disable-component-update", "--disable-sync", "--user-data-dir=" + Path.Combine(Path.GetTempPath(), "specification-chromium"), "--dump-dom", "file://" + page })
-            { RedirectStandardOutput = true, RedirectStandardError = true };
-        using var chromium = Process.Start(start);
-        string dom = chromium.StandardOutput.ReadToEnd();
-        chromium.WaitForExit();
+        string dom = Site.Run("chromium", "--headless", "--no-sandbox", "--disable-gpu", "--no-first-run", "--disable-background-networking",
+            "--disable-component-update", "--disable-sync", "--user-data-dir=" + Path.Combine(Path.GetTempPath(), "specification-chromium"), "--dump-dom", "file://" + page);
         Assert.Contains("<title>true,false,true,false</title>", dom);
     }
 }
