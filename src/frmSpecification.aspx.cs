@@ -163,14 +163,14 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             // The audit time is sent as text with a 24-hour clock, for example 2:30 PM is "14:30".
             string dt = strDate.ToString("MM/dd/yy HH:mm");
             Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Add_New_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Add_Specification_Entry), "Received");
-            BindSpecList("", sortOrder);
+            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
             strmsg = "New Record Saved Successfully. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "SpecMessage", strreg, false);
         }
         else if (Convert.ToUInt32(dbobj.dbManager.Parameters[4].Value) == 2)
         {
-            BindSpecList("", sortOrder);
+            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
             strmsg = "Record Already Exists. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "SpecMessage", strreg, false);
@@ -225,7 +225,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             DateTime strDate = System.DateTime.Now;
             string dt = strDate.ToString("MM/dd/yy HH:mm");
             Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Edit_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Edit_Specification), "Received");
-            BindSpecList("", sortOrder);
+            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
             ViewState["SpecID"] = "";
             strmsg = "Record Updated Successfully. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
@@ -233,7 +233,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         }
         else if (Convert.ToUInt32(dbobj.dbManager.Parameters[4].Value) == 2)
         {
-            BindSpecList("", sortOrder);
+            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
             strmsg = "Record Already Exists. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "SpecMessage", strreg, false);
@@ -303,7 +303,8 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
                 }
                 catch (Exception)
                 {
-
+                    // A row that the database failed to delete is named like one still in use.
+                    arSpecName = (arSpecName == "" ? "" : arSpecName + ",") + ((LinkButton)row.FindControl("lnkName")).Text;
                 }
             }
         }
@@ -319,8 +320,10 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             Message = "Cannot Delete " + HttpUtility.JavaScriptStringEncode(arSpecName) + " Because It is in used";
         }
         strQry = "<script language=\"javascript\">alert('" + Message + "'); </script>";
-        ScriptManager.RegisterStartupScript(Page, typeof(Page), "UserMessage", strQry, false);
-        BindSpecList("", sortOrder);
+        // i stays 0 when no row was checked: then nothing was deleted and there is nothing to tell.
+        if (i != 0)
+            ScriptManager.RegisterStartupScript(Page, typeof(Page), "UserMessage", strQry, false);
+        BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
     }
     protected void btnSaveSpec_Click(object sender, EventArgs e)
     {
@@ -334,9 +337,9 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
     protected void gdvSpecificationList_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
         gdvSpecificationList.PageIndex = e.NewPageIndex;
-        // Paging, saving, updating and deleting also read sortOrder, which flips the stored
-        // direction as a side effect even though no sort expression is passed.
-        BindSpecList("", sortOrder);
+        // Paging, saving, updating and deleting relist with the last sort as it stands, without
+        // the flip that reading sortOrder makes.
+        BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
     }
     protected void gdvSpecificationList_RowCommand(object sender, GridViewCommandEventArgs e)
     {
@@ -354,6 +357,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
     {
         // Reading sortOrder here flips the direction, so clicking the same column header
         // alternates ascending and descending.
+        ViewState["sortExp"] = e.SortExpression;
         BindSpecList(e.SortExpression, sortOrder);
     }
 

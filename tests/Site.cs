@@ -59,7 +59,7 @@ class Site
 
     public static void Reset(params string[] names)
     {
-        Sql("DROP TABLE IF EXISTS tbSpecRef; DELETE FROM tbAuditData; DELETE FROM tbSpecification;"
+        Sql("DROP TABLE IF EXISTS tbSpecRef; DROP TRIGGER IF EXISTS tbSpecificationKeep; DELETE FROM tbAuditData; DELETE FROM tbSpecification;"
             + string.Concat(names.Select(n => $"INSERT INTO tbSpecification (SpecNm, SpecDescription) VALUES ('{n}', 'about {n}');")));
     }
 }

@@ -69,18 +69,24 @@ public class SpecificationPageTests
     [Fact]
     public void DeleteRemovesCheckedRowsButKeepsOneStillReferredTo()
     {
-        Site.Reset("Alpha", "Beta", "Gamma");
+        Site.Reset("Alpha", "Beta", "Gamma", "Delta");
         Site.Sql("CREATE TABLE tbSpecRef (SpecID INT, FOREIGN KEY (SpecID) REFERENCES tbSpecification (SpecID));"
             + "INSERT INTO tbSpecRef SELECT SpecID FROM tbSpecification WHERE SpecNm = 'Gamma'");
         var site = Site.SignedIn();
         site.Post((site.CheckBoxOf("Alpha"), "on"), (site.CheckBoxOf("Beta"), "on"), ("btnDeleteSpec", "Delete"));
         Assert.Equal("Record Deleted Successfully.", site.Alert);
-        Assert.Equal(new[] { "Gamma" }, site.Names);
+        Assert.Equal(new[] { "Gamma", "Delta" }, site.Names);
         Assert.Equal("3\t3\n3\t3", Site.Sql("SELECT ActionCategory, ActionComment FROM tbAuditData"));
 
         site.Post((site.CheckBoxOf("Gamma"), "on"), ("btnDeleteSpec", "Delete"));
         Assert.Equal("Cannot Delete Gamma Because It is in used", site.Alert);
-        Assert.Equal(new[] { "Gamma" }, site.Names);
+        Assert.Equal(new[] { "Gamma", "Delta" }, site.Names);
+
+        // A database error on a row is no success.
+        Site.Sql("CREATE TRIGGER tbSpecificationKeep BEFORE DELETE ON tbSpecification FOR EACH ROW SIGNAL SQLSTATE '45000'");
+        site.Post((site.CheckBoxOf("Delta"), "on"), ("btnDeleteSpec", "Delete"));
+        Assert.Equal("Cannot Delete Delta Because It is in used", site.Alert);
+        Assert.Equal(new[] { "Gamma", "Delta" }, site.Names);
     }
 
     [Fact]
@@ -102,6 +108,13 @@ public class SpecificationPageTests
         Assert.Equal(10, site.Names.Count);
         site.Post(("__EVENTTARGET", "gdvSpecificationList"), ("__EVENTARGUMENT", "Page$2"));
         Assert.Equal(new[] { "N11", "N12" }, site.Names);
+
+        // A sorted grid stays sorted from page to page, and the next click on its header reverses it.
+        site.Post(("__EVENTTARGET", "gdvSpecificationList"), ("__EVENTARGUMENT", "Sort$SpecNm"));
+        site.Post(("__EVENTTARGET", "gdvSpecificationList"), ("__EVENTARGUMENT", "Page$1"));
+        Assert.Equal(new[] { "N12", "N11", "N10", "N09", "N08", "N07", "N06", "N05", "N04", "N03" }, site.Names);
+        site.Post(("__EVENTTARGET", "gdvSpecificationList"), ("__EVENTARGUMENT", "Sort$SpecNm"));
+        Assert.Equal("N01", site.Names[0]);
     }
 
     [Fact]
