@@ -150,11 +150,11 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         {
             // OutParaID carries the affected record's id for the audit row; if it comes back
             // empty, newSpecid keeps its previous value.
-            if (Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()) != "")
+            if (dbobj.dbManager.Parameters[5].Value.ToString().Trim() != "")
             {
-                newSpecid = Convert.ToInt32(Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()));
+                newSpecid = Convert.ToInt32(dbobj.dbManager.Parameters[5].Value.ToString().Trim());
             }
-            if (Convert.ToString(dbobj.dbManager.Parameters[6].Value.ToString().Trim()) != "")
+            if (dbobj.dbManager.Parameters[6].Value.ToString().Trim() != "")
             {
                 stroperation = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
             }
@@ -213,11 +213,11 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         string strreg = string.Empty;
         if (Convert.ToUInt32(dbobj.dbManager.Parameters[4].Value) == 1)
         {
-            if (Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()) != "")
+            if (dbobj.dbManager.Parameters[5].Value.ToString().Trim() != "")
             {
-                newSpecid = Convert.ToInt32(Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()));
+                newSpecid = Convert.ToInt32(dbobj.dbManager.Parameters[5].Value.ToString().Trim());
             }
-            if (Convert.ToString(dbobj.dbManager.Parameters[6].Value.ToString().Trim()) != "")
+            if (dbobj.dbManager.Parameters[6].Value.ToString().Trim() != "")
             {
                 stroperation = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
             }
@@ -256,7 +256,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             {
                 // The grid's DataKeys supply the SpecID for each row, so DataKeyNames must stay
                 // set on the grid for this lookup to work.
-                i = Convert.ToInt32(gdvSpecificationList.DataKeys[row.RowIndex].Value.ToString());
+                i = Convert.ToInt32(gdvSpecificationList.DataKeys[row.RowIndex].Value);
                 try
                 {
                     dbobj.dbManager.Open();
@@ -274,11 +274,11 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
                     // collected for the message.
                     if (dbobj.dbManager.Parameters[4].Value.ToString().Trim() == "0")
                     {
-                        if (Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()) != "")
+                        if (dbobj.dbManager.Parameters[5].Value.ToString().Trim() != "")
                         {
-                            newSpecid = Convert.ToInt32(Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()));
+                            newSpecid = Convert.ToInt32(dbobj.dbManager.Parameters[5].Value.ToString().Trim());
                         }
-                        if (Convert.ToString(dbobj.dbManager.Parameters[6].Value.ToString().Trim()) != "")
+                        if (dbobj.dbManager.Parameters[6].Value.ToString().Trim() != "")
                         {
                             stroperation = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
                         }
@@ -343,7 +343,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
     }
     protected void gdvSpecificationList_RowCommand(object sender, GridViewCommandEventArgs e)
     {
-        if (e.CommandName.ToString().Trim() == "View")
+        if (e.CommandName.Trim() == "View")
         {
             int SpecID = Convert.ToInt32(e.CommandArgument);
             // The id is kept in ViewState because the update arrives in a later postback from the
