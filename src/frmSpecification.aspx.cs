@@ -43,7 +43,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
     protected AjaxControlToolkit.RoundedCornersExtender RoundedCornersExtender1;
     protected AjaxControlToolkit.RoundedCornersExtender RoundedCornersExtender2;
     // Variable For Audit Trial
-    string stroperation = "";
+    string strTableName = "";
     //Database Object Made
     AccessDB dbobj = new AccessDB();
     protected void Page_Load(object sender, EventArgs e)
@@ -156,13 +156,13 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             }
             if (dbobj.dbManager.Parameters[6].Value.ToString().Trim() != "")
             {
-                stroperation = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
+                strTableName = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
             }
             clsFunction Obj_fun = new clsFunction();
             DateTime strDate = System.DateTime.Now;
             // The audit time is sent as text with a 24-hour clock, for example 2:30 PM is "14:30".
             string dt = strDate.ToString("MM/dd/yy HH:mm");
-            Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Add_New_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Add_Specification_Entry), "Received");
+            Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Add_New_Specification), newSpecid, strTableName, Convert.ToInt32(clsFunction.eActionComment.Add_Specification_Entry), "Received");
             BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
             strmsg = "New Record Saved Successfully. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
@@ -219,12 +219,12 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             }
             if (dbobj.dbManager.Parameters[6].Value.ToString().Trim() != "")
             {
-                stroperation = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
+                strTableName = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
             }
             clsFunction Obj_fun = new clsFunction();
             DateTime strDate = System.DateTime.Now;
             string dt = strDate.ToString("MM/dd/yy HH:mm");
-            Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Edit_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Edit_Specification), "Received");
+            Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Edit_Specification), newSpecid, strTableName, Convert.ToInt32(clsFunction.eActionComment.Edit_Specification), "Received");
             BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
             ViewState["SpecID"] = "";
             strmsg = "Record Updated Successfully. ";
@@ -280,12 +280,12 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
                         }
                         if (dbobj.dbManager.Parameters[6].Value.ToString().Trim() != "")
                         {
-                            stroperation = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
+                            strTableName = dbobj.dbManager.Parameters[6].Value.ToString().Trim();
                         }
                         clsFunction Obj_fun = new clsFunction();
                         DateTime strDate = System.DateTime.Now;
                         string dt = strDate.ToString("MM/dd/yy HH:mm");
-                        Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Delete_Specification), newSpecid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Delete_Specification), "Received");
+                        Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Delete_Specification), newSpecid, strTableName, Convert.ToInt32(clsFunction.eActionComment.Delete_Specification), "Received");
                     }
                     else
                     {
@@ -367,14 +367,14 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         // selected state are skipped.
         if (e.Row.RowType == DataControlRowType.DataRow && (e.Row.RowState == DataControlRowState.Normal || e.Row.RowState == DataControlRowState.Alternate))
         {
-            CheckBox CheckBoxHeader = (CheckBox)e.Row.Cells[1].FindControl("Chk");
+            CheckBox ChkBoxRow = (CheckBox)e.Row.Cells[1].FindControl("Chk");
             // HeaderRow is read while data rows are being created, so the header must already
             // exist at that point for this lookup to succeed.
             CheckBox ChkBoxHeader = (CheckBox)gdvSpecificationList.HeaderRow.FindControl("ChkAll");
             // Each row checkbox reports clicks to the client-side ChildClick function along with
             // the header checkbox's client id, so the header box can follow the state of the row
             // boxes.
-            CheckBoxHeader.Attributes["onclick"] = String.Format("javascript:ChildClick(this,'{0}');", ChkBoxHeader.ClientID);
+            ChkBoxRow.Attributes["onclick"] = String.Format("javascript:ChildClick(this,'{0}');", ChkBoxHeader.ClientID);
         }
     }
 }
