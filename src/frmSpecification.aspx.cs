@@ -79,6 +79,12 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         }
         set { ViewState["sortOrder"] = value; }
     }
+    // Paging, saving, updating and deleting relist with the last sort as it stands, without the
+    // flip that reading sortOrder makes.
+    void BindSpecList()
+    {
+        BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+    }
     void BindSpecList(string sortExp, string sortDir)
     {
         // The grid is cleared first so that an empty result leaves no stale rows from an earlier
@@ -163,14 +169,14 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             // The audit time is sent as text with a 24-hour clock, for example 2:30 PM is "14:30".
             string dt = strDate.ToString("MM/dd/yy HH:mm");
             Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Add_New_Specification), newSpecid, strTableName, Convert.ToInt32(clsFunction.eActionComment.Add_Specification_Entry), "Received");
-            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+            BindSpecList();
             strmsg = "New Record Saved Successfully. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "SpecMessage", strreg, false);
         }
         else if (Convert.ToUInt32(dbobj.dbManager.Parameters[4].Value) == 2)
         {
-            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+            BindSpecList();
             strmsg = "Record Already Exists. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "SpecMessage", strreg, false);
@@ -225,7 +231,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
             DateTime strDate = System.DateTime.Now;
             string dt = strDate.ToString("MM/dd/yy HH:mm");
             Obj_fun.Insert_AuditData(Convert.ToInt32(Session["UserId"]), dt, Convert.ToInt32(clsFunction.eActionCategory.Edit_Specification), newSpecid, strTableName, Convert.ToInt32(clsFunction.eActionComment.Edit_Specification), "Received");
-            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+            BindSpecList();
             ViewState["SpecID"] = "";
             strmsg = "Record Updated Successfully. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
@@ -233,7 +239,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         }
         else if (Convert.ToUInt32(dbobj.dbManager.Parameters[4].Value) == 2)
         {
-            BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+            BindSpecList();
             strmsg = "Record Already Exists. ";
             strreg = "<script language=\"javascript\">alert('" + strmsg + "'); </script>";
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "SpecMessage", strreg, false);
@@ -323,7 +329,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
         // i stays 0 when no row was checked: then nothing was deleted and there is nothing to tell.
         if (i != 0)
             ScriptManager.RegisterStartupScript(Page, typeof(Page), "UserMessage", strQry, false);
-        BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+        BindSpecList();
     }
     protected void btnSaveSpec_Click(object sender, EventArgs e)
     {
@@ -337,9 +343,7 @@ public class MasterForms_frmSpecification : System.Web.UI.Page
     protected void gdvSpecificationList_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
         gdvSpecificationList.PageIndex = e.NewPageIndex;
-        // Paging, saving, updating and deleting relist with the last sort as it stands, without
-        // the flip that reading sortOrder makes.
-        BindSpecList(Convert.ToString(ViewState["sortExp"]), ViewState["sortOrder"].ToString());
+        BindSpecList();
     }
     protected void gdvSpecificationList_RowCommand(object sender, GridViewCommandEventArgs e)
     {
